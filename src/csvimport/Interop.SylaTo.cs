@@ -44,6 +44,54 @@ namespace SylaTo
         }
     }
 
+    internal sealed partial class _DCSCImportEvents_EventProvider
+    {
+        public void Finalize()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (_DCSCImportEvents_SinkHelper sinkHelper in m_aEventSinkHelpers)
+                    {
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+    }
+
+    [ComImport]
+    [Guid("B087CB90-25CC-4AC1-991E-A5141D2CE380")]
+    [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface _DCSCImportEvents
+    {
+    }
+
+    [ComEventInterface(typeof(_DCSCImportEvents), typeof(_DCSCImportEvents_EventProvider))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    [ComVisible(false)]
+    public interface _DCSCImportEvents_Event
+    {
+    }
+
+    [ComImport]
+    [Guid("0BCCCC29-7EDB-4898-80EC-6BB6FE7748A0")]
+    [CoClass(typeof(GARVANEXImportClass))]
+    public interface GARVANEXImport : _DCSCImport, _DCSCImportEvents_Event
+    {
+    }
+
     [ComImport]
     [Guid("0BCCCC29-7EDB-4898-80EC-6BB6FE7748A0")]
     [TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]

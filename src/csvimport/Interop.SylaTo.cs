@@ -25,7 +25,7 @@ namespace SylaTo
         private void Init()
         {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
-            Guid tmp = new Guid(new byte[] { (byte)0x90, (byte)0xcb, (byte)0x87, (byte)0xb0, (byte)0xcc, (byte)0x25, (byte)0xc1, (byte)0x4a, (byte)0x99, (byte)0x1e, (byte)0xa5, (byte)0x14, (byte)0x1d, (byte)0x2c, (byte)0xe3, (byte)0x80 });
+            Guid tmp = new Guid(new byte[] { 0x90, 0xcb, 0x87, 0xb0, 0xcc, 0x25, 0xc1, 0x4a, 0x99, 0x1e, 0xa5, 0x14, 0x1d, 0x2c, 0xe3, 0x80 });
             m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
             m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new System.Collections.ArrayList();

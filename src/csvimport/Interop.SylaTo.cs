@@ -25,8 +25,8 @@ namespace SylaTo
         private void Init()
         {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
-            Guid tmp = new Guid(new byte[] { 0x90, 0xcb, 0x87, 0xb0, 0xcc, 0x25, 0xc1, 0x4a, 0x99, 0x1e, 0xa5, 0x14, 0x1d, 0x2c, 0xe3, 0x80 });
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
+            Guid eventsInterfaceId = new Guid(new byte[] { 0x90, 0xcb, 0x87, 0xb0, 0xcc, 0x25, 0xc1, 0x4a, 0x99, 0x1e, 0xa5, 0x14, 0x1d, 0x2c, 0xe3, 0x80 });
+            m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out pCP);
             m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }

@@ -40,7 +40,6 @@ namespace SylaTo
         {
             Finalize();
             GC.SuppressFinalize(this);
-            return;
         }
     }
 
